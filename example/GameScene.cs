@@ -27,10 +27,10 @@ public class GameScene
         gameManager.playerData = manager.AddComponent<PlayerData>();
         gameManager.playerData.Attack_Array = new List<GameObject>();
         gameManager.enemyData = manager.AddComponent<EnemyData>();
-        Round(gameManager.enemyData, "One", "Intern Ivy", "Fetch me a coffee on your way out.", 20, 4, 6);
-        Round(gameManager.enemyData, "Two", "Printer Pete", "Paper jam. Your career, that is.", 30, 6, 8);
-        Round(gameManager.enemyData, "Three", "Manager Mona", "Let's circle back after you lose.", 45, 6, 10);
-        Round(gameManager.enemyData, "Four", "Deadline Dora", "Time's up. It always was.", 60, 20, 12);
+        Round(gameManager.enemyData, "One", "Intern Ivy", "Fetch me a coffee on your way out.", 30, 4, 6);
+        Round(gameManager.enemyData, "Two", "Printer Pete", "Paper jam. Your career, that is.", 40, 6, 7);
+        Round(gameManager.enemyData, "Three", "Manager Mona", "Let's circle back after you lose.", 50, 6, 8);
+        Round(gameManager.enemyData, "Four", "Deadline Dora", "Time's up. It always was.", 70, 20, 8);
         gameManager.audioManager = manager.AddComponent<AudioManager>();
         foreach (FieldInfo sound in typeof(AudioManager).GetFields())
         {
