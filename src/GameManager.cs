@@ -190,9 +190,9 @@ public class GameManager : MonoBehaviour
                 currentMode = 8;
                 StartCoroutine(WinTransition());
             }
-            // Running out of bubbles counts as a loss, including when the last attack brought
-            // health to zero, since both checks run in the same frame.
-            if (playerData.player_Bubbles.Count() <= 0)
+            // Running out of bubbles counts as a loss only while the boss still has health, so
+            // an attack that beats the boss with the last bubbles wins.
+            else if (playerData.player_Bubbles.Count() <= 0)
             {
                 currentMode = 7;
                 SwapUI(6);

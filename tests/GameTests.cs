@@ -239,6 +239,24 @@ public class GameTests
     }
 
     [Fact]
+    public void BeatingTheBossWithTheLastBubblesWinsAndNeverPlaysTheLoseScene()
+    {
+        GameScene scene = Stage(1, 1, 4, 4, 4, 4);
+        Pop(scene, 0, 1);
+        Attack(scene, "2-0+2*2 = 6 DMG");
+        Pop(scene, 0, 1, 2, 3);
+        scene.Run("click Attack");
+        scene.Run("wait 9");
+
+        Assert.Empty(Bubbles(scene));
+        Assert.True(scene.gameManager.winCanvas.activeSelf);
+        Assert.Equal(2, scene.gameManager.playerData.currentStage);
+        string sounds = scene.Run("look").Split('\n').Last();
+        Assert.Contains("win x1", sounds);
+        Assert.DoesNotContain("lose", sounds);
+    }
+
+    [Fact]
     public void RunningOutOfBubblesPlaysTheBossSpeechThenTheLoseScreenAndRetryReplays()
     {
         GameScene scene = Stage(1, 1, 1, 1, 1, 1);
