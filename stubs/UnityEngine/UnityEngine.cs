@@ -520,7 +520,7 @@ namespace UnityEngine
         {
             frameCount++;
             Time.time += FrameLength;
-            List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+            MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>(true);
             foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (!behaviour.awoken && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
