@@ -40,10 +40,9 @@ public class EnemyDialogueScene : MonoBehaviour
         Vector2 startPosition4 = enemyName.transform.localPosition;
         float elapsedTime2 = 0f;
 
+        GameManager.instance.audioManager.swish.Play();
         while (elapsedTime2 < duration)
         {
-            // Play is called every frame of the slide, which keeps restarting the swish sound.
-            GameManager.instance.audioManager.swish.Play();
             enemyImage.transform.localPosition = Vector2.Lerp(startPosition3, new Vector2(700f, -100f), elapsedTime2 / duration);
             enemyName.transform.localPosition = Vector2.Lerp(startPosition4, new Vector2(-350, -275), elapsedTime2 / duration);
             elapsedTime2 += Time.deltaTime;
@@ -61,9 +60,9 @@ public class EnemyDialogueScene : MonoBehaviour
         }
 
         float elapsedTime4 = 0f;
+        GameManager.instance.audioManager.swish.Play();
         while (elapsedTime4 < duration)
         {
-            GameManager.instance.audioManager.swish.Play();
             borderUp.transform.localPosition = Vector2.Lerp(new Vector2(0f, 540), startPosition1, elapsedTime4 / duration);
             borderDown.transform.localPosition = Vector2.Lerp(new Vector2(0f, -540), startPosition2, elapsedTime4 / duration);
             enemyImage.transform.localPosition = Vector2.Lerp(new Vector2(700f, -100f), startPosition3, elapsedTime4 / duration);

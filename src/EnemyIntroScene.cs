@@ -37,9 +37,9 @@ public class EnemyIntroScene : MonoBehaviour
         Vector2 startPosition4 = enemyName.transform.localPosition;
         float elapsedTime2 = 0f;
 
+        GameManager.instance.audioManager.swish.Play();
         while (elapsedTime2 < duration)
         {
-            GameManager.instance.audioManager.swish.Play();
             enemyImage.transform.localPosition = Vector2.Lerp(startPosition3, new Vector2(700f, -100f), elapsedTime2 / duration);
             enemyName.transform.localPosition = Vector2.Lerp(startPosition4, new Vector2(-350, -275), elapsedTime2 / duration);
             elapsedTime2 += Time.deltaTime;
@@ -58,9 +58,9 @@ public class EnemyIntroScene : MonoBehaviour
         }
 
         float elapsedTime4 = 0f;
+        GameManager.instance.audioManager.swish.Play();
         while (elapsedTime4 < duration)
         {
-            GameManager.instance.audioManager.swish.Play();
             borderUp.transform.localPosition = Vector2.Lerp(new Vector2(0f, 540), startPosition1, elapsedTime4 / duration);
             borderDown.transform.localPosition = Vector2.Lerp(new Vector2(0f, -540), startPosition2, elapsedTime4 / duration);
             enemyImage.transform.localPosition = Vector2.Lerp(new Vector2(700f, -100f), startPosition3, elapsedTime4 / duration);
