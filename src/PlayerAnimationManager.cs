@@ -73,6 +73,7 @@ public class PlayerAnimationManager : MonoBehaviour
 
     public void PlayCoffee()
     {
+        StopAllCoroutines();
         StartCoroutine(Coffee());
     }
 
@@ -89,6 +90,7 @@ public class PlayerAnimationManager : MonoBehaviour
 
     public void PlayTyping()
     {
+        StopAllCoroutines();
         StartCoroutine(Typing());
     }
 

@@ -246,6 +246,11 @@ namespace UnityEngine
             Engine.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
+        }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             StartCoroutine(Engine.Repeat(this, methodName, time, repeatRate));
@@ -553,7 +558,7 @@ namespace UnityEngine
                 {
                     routines.Remove(routine);
                 }
-                else if (frameCount >= routine.frame && Time.time >= routine.time && !Step(routine))
+                else if (routines.Contains(routine) && frameCount >= routine.frame && Time.time >= routine.time && !Step(routine))
                 {
                     routines.Remove(routine);
                 }
@@ -572,6 +577,11 @@ namespace UnityEngine
             {
                 routines.Add(routine);
             }
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            routines.RemoveAll(routine => routine.owner == owner);
         }
 
         // Runs a coroutine up to its next yield and notes when it may go on.
