@@ -56,6 +56,9 @@ public class GameManager : MonoBehaviour
 
     public bool swappingDone;
 
+    // Set while an attack plays out, so its bubbles can't be used for a second attack.
+    private bool attacking;
+
     void Awake()
     {
         // Any earlier instance is replaced, so the most recently awakened manager is the one in
@@ -281,8 +284,8 @@ public class GameManager : MonoBehaviour
 
     public bool AttackCheck()
     {
-        // An attack needs at least two popped bubbles in ascending order.
-        if (playerData.Attack_Array.Count() < 2)
+        // An attack needs at least two popped bubbles in ascending order and none under way.
+        if (attacking || playerData.Attack_Array.Count() < 2)
         {
             return false;
         }
@@ -298,6 +301,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator AttackingAh()
     {
+        attacking = true;
         PlayerAnimationManager.instance.PlayTyping();
         StartCoroutine(gameUIManager.DamageAnim());
         float damage = 0;
@@ -329,6 +333,7 @@ public class GameManager : MonoBehaviour
         }
         // Swap cost applies only to the attack it was paid for.
         swapCount = 0;
+        attacking = false;
         yield return new WaitForSeconds(1.5f);
         calculator.text = "";
     }

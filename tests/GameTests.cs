@@ -198,6 +198,8 @@ public class GameTests
         Pop(scene, 0, 1);
         scene.Run("click Attack");
         string flashing = scene.Run("look");
+        // A second press while the attack plays out deals no more damage.
+        scene.Run("click Attack");
         scene.Run("wait 0.2");
         Assert.Contains("Player [pressed", scene.Run("look"));
         scene.Run("wait 0.4");
