@@ -56,7 +56,8 @@ public class GameManager : MonoBehaviour
 
     public bool swappingDone;
 
-    // Set while an attack plays out, so its bubbles can't be used for a second attack.
+    // Set while an attack plays out, so its bubbles can't be used for a second attack and no new
+    // bubble joins them.
     private bool attacking;
 
     void Awake()
@@ -252,7 +253,8 @@ public class GameManager : MonoBehaviour
         if (selectedBubble1 != null)
         {
             Bubble selectedBubbleComponent = selectedBubble1.GetComponent<Bubble>();
-            if (selectedBubbleComponent != null && selectedBubbleComponent.isPop == false)
+            // No bubble pops while an attack plays out, which would use it up uncounted.
+            if (selectedBubbleComponent != null && selectedBubbleComponent.isPop == false && !attacking)
             {
                 selectedBubbleComponent.isPop = true;
                 int tally = 0;

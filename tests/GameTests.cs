@@ -198,10 +198,11 @@ public class GameTests
         Pop(scene, 0, 1);
         scene.Run("click Attack");
         string flashing = scene.Run("look");
-        // A second press while the attack plays out deals no more damage.
+        // Neither a second press nor a pop while the attack plays out changes it.
         scene.Run("click Attack");
         scene.Run("wait 0.2");
         Assert.Contains("Player [pressed", scene.Run("look"));
+        Pop(scene, 2);
         scene.Run("wait 0.4");
         Assert.Equal("7-0+2*2 = 11 DMG", scene.gameManager.calculator.text);
         Assert.Equal(11, scene.gameManager.health);
