@@ -36,50 +36,50 @@ public class Bubble : MonoBehaviour
     /// </summary>
     public void OnMouseDown()
     {
-        var It = GameManager.instance;
-        if (It.currentMode == 2)
+        var gameManager = GameManager.instance;
+        if (gameManager.currentMode == 2)
         {
-            if (It.selectedBubble1 == gameObject)
+            if (gameManager.selectedBubble1 == gameObject)
             {
                 GameManager.instance.audioManager.click.Play();
-                It.selectedBubble1 = null;
-                It.playerAction = 0;
+                gameManager.selectedBubble1 = null;
+                gameManager.playerAction = 0;
             }
             else if (isPop == false)
             {
-                if (It.selectedBubble1 != gameObject)
+                if (gameManager.selectedBubble1 != gameObject)
                 {
                     GameManager.instance.audioManager.click.Play();
-                    It.selectedBubble1 = gameObject;
-                    It.playerAction = 1;
+                    gameManager.selectedBubble1 = gameObject;
+                    gameManager.playerAction = 1;
                 }
             }
             else
             {
                 // Action 3 means a popped bubble is waiting for a swap partner; the swap is
                 // refused unless both sit next to each other in Attack_Array.
-                if (It.playerAction == 3)
+                if (gameManager.playerAction == 3)
                 {
                     GameManager.instance.audioManager.click.Play();
-                    GameObject numbah = It.selectedBubble1;
-                    if (Mathf.Abs(It.playerData.Attack_Array.IndexOf(gameObject) - It.playerData.Attack_Array.IndexOf(numbah)) > 1)
+                    GameObject firstBubble = gameManager.selectedBubble1;
+                    if (Mathf.Abs(gameManager.playerData.Attack_Array.IndexOf(gameObject) - gameManager.playerData.Attack_Array.IndexOf(firstBubble)) > 1)
                     {
                         return;
                     }
-                    It.selectedBubble2 = gameObject;
-                    It.Swap();
+                    gameManager.selectedBubble2 = gameObject;
+                    gameManager.Swap();
                     // Every swap takes one point off each of the two swapped bubbles, which is the
                     // swap cost.
                     SwapUpdate();
-                    numbah.GetComponent<Bubble>().SwapUpdate();
-                    It.playerAction = 0;
+                    firstBubble.GetComponent<Bubble>().SwapUpdate();
+                    gameManager.playerAction = 0;
                 }
                 // After a swap selectedBubble1 is cleared, so this branch selects the clicked
                 // popped bubble again with action 2.
-                if (It.selectedBubble1 != gameObject)
+                if (gameManager.selectedBubble1 != gameObject)
                 {
                     GameManager.instance.audioManager.click.Play();
-                    It.selectedBubble1 = gameObject;
+                    gameManager.selectedBubble1 = gameObject;
                     GameManager.instance.playerAction = 2;
                 }
             }
