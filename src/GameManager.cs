@@ -166,7 +166,6 @@ public class GameManager : MonoBehaviour
                 Destroy(playerData.player_Bubbles[i]);
             }
             playerData.player_Bubbles.Clear();
-            List<int> orderCheck = new List<int>();
             for (int i = 0; i < bubbleNum; i++)
             {
                 GameObject newBubble = Instantiate(bubble);
@@ -177,7 +176,6 @@ public class GameManager : MonoBehaviour
                 // The int upper bound is exclusive, so a bubble rolls 1 to diceNum.
                 int rand = Random.Range(1, diceNum+1);
                 newBubble.GetComponent<Bubble>().number = rand;
-                orderCheck.Add(rand);
                 newBubble.name = rand.ToString();
                 playerData.player_Bubbles.Add(newBubble);
             }
@@ -298,10 +296,10 @@ public class GameManager : MonoBehaviour
     }
     public void PlayerAttack()
     {
-        StartCoroutine(AttackingAh());
+        StartCoroutine(Attack());
     }
 
-    private IEnumerator AttackingAh()
+    private IEnumerator Attack()
     {
         attacking = true;
         PlayerAnimationManager.instance.PlayTyping();
@@ -354,9 +352,9 @@ public class GameManager : MonoBehaviour
     {
         for (int i = 0; i < list.Count - 1; i++)
         {
-            Bubble rowA = list[i].GetComponent<Bubble>();
-            Bubble rowB = list[i + 1].GetComponent<Bubble>();
-            if (rowA.number > rowB.number)
+            Bubble bubbleA = list[i].GetComponent<Bubble>();
+            Bubble bubbleB = list[i + 1].GetComponent<Bubble>();
+            if (bubbleA.number > bubbleB.number)
             {
                 return false; // Not sorted in ascending order
             }
