@@ -17,15 +17,15 @@ public class EnemyIntroScene : MonoBehaviour
     {
         // Start positions are captured so the last phase can return everything and the cutscene
         // can be replayed.
-        Vector2 startPosition1 = borderUp.transform.localPosition;
-        Vector2 startPosition2 = borderDown.transform.localPosition;
+        Vector2 borderUpStart = borderUp.transform.localPosition;
+        Vector2 borderDownStart = borderDown.transform.localPosition;
         float duration = 1f;
         float elapsedTime = 0f;
 
         while (elapsedTime < duration)
         {
-            borderUp.transform.localPosition = Vector2.Lerp(startPosition1, new Vector2(0f, 540), elapsedTime / duration);
-            borderDown.transform.localPosition = Vector2.Lerp(startPosition2, new Vector2(0f, -540), elapsedTime / duration);
+            borderUp.transform.localPosition = Vector2.Lerp(borderUpStart, new Vector2(0f, 540), elapsedTime / duration);
+            borderDown.transform.localPosition = Vector2.Lerp(borderDownStart, new Vector2(0f, -540), elapsedTime / duration);
             elapsedTime += Time.deltaTime;
             yield return null;
         }
@@ -33,15 +33,15 @@ public class EnemyIntroScene : MonoBehaviour
         borderUp.transform.localPosition = new Vector2(0f, 540);
         borderDown.transform.localPosition = new Vector2(0f, -540);
 
-        Vector2 startPosition3 = enemyImage.transform.localPosition;
-        Vector2 startPosition4 = enemyName.transform.localPosition;
+        Vector2 enemyImageStart = enemyImage.transform.localPosition;
+        Vector2 enemyNameStart = enemyName.transform.localPosition;
         float elapsedTime2 = 0f;
 
         GameManager.instance.audioManager.swish.Play();
         while (elapsedTime2 < duration)
         {
-            enemyImage.transform.localPosition = Vector2.Lerp(startPosition3, new Vector2(700f, -100f), elapsedTime2 / duration);
-            enemyName.transform.localPosition = Vector2.Lerp(startPosition4, new Vector2(-350, -275), elapsedTime2 / duration);
+            enemyImage.transform.localPosition = Vector2.Lerp(enemyImageStart, new Vector2(700f, -100f), elapsedTime2 / duration);
+            enemyName.transform.localPosition = Vector2.Lerp(enemyNameStart, new Vector2(-350, -275), elapsedTime2 / duration);
             elapsedTime2 += Time.deltaTime;
             yield return null;
         }
@@ -61,20 +61,20 @@ public class EnemyIntroScene : MonoBehaviour
         GameManager.instance.audioManager.swish.Play();
         while (elapsedTime4 < duration)
         {
-            borderUp.transform.localPosition = Vector2.Lerp(new Vector2(0f, 540), startPosition1, elapsedTime4 / duration);
-            borderDown.transform.localPosition = Vector2.Lerp(new Vector2(0f, -540), startPosition2, elapsedTime4 / duration);
-            enemyImage.transform.localPosition = Vector2.Lerp(new Vector2(700f, -100f), startPosition3, elapsedTime4 / duration);
-            enemyName.transform.localPosition = Vector2.Lerp(new Vector2(-350, -275), startPosition4, elapsedTime4 / duration);
+            borderUp.transform.localPosition = Vector2.Lerp(new Vector2(0f, 540), borderUpStart, elapsedTime4 / duration);
+            borderDown.transform.localPosition = Vector2.Lerp(new Vector2(0f, -540), borderDownStart, elapsedTime4 / duration);
+            enemyImage.transform.localPosition = Vector2.Lerp(new Vector2(700f, -100f), enemyImageStart, elapsedTime4 / duration);
+            enemyName.transform.localPosition = Vector2.Lerp(new Vector2(-350, -275), enemyNameStart, elapsedTime4 / duration);
             elapsedTime4 += Time.deltaTime;
             yield return null;
         }
 
         // Everything is put back at its captured start so the next stage's intro starts from the
         // same layout.
-        borderUp.transform.localPosition = startPosition1;
-        borderDown.transform.localPosition = startPosition2;
-        enemyImage.transform.localPosition = startPosition3;
-        enemyName.transform.localPosition = startPosition4;
+        borderUp.transform.localPosition = borderUpStart;
+        borderDown.transform.localPosition = borderDownStart;
+        enemyImage.transform.localPosition = enemyImageStart;
+        enemyName.transform.localPosition = enemyNameStart;
         // Mode 1 makes GameManager spawn this stage's bubbles on the next frame.
         GameManager.instance.currentMode = 1;
     }
