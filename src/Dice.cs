@@ -7,7 +7,7 @@ public class D20Dice : Dice
         // The upper bound of Random.Range for ints is exclusive, so this rolls 1 to 20.
         faceValue = Random.Range(1, 21);
     }
-    protected override void SubstructFaceValue(int value)
+    protected override void SubtractFaceValue(int value)
     {
         // The subtraction is floored at zero, so face values never go negative; D4 and D6 do the
         // same.
@@ -26,7 +26,7 @@ public class D4Dice : Dice
         // The int upper bound is exclusive, so this rolls 1 to 4.
         faceValue = Random.Range(1, 5);
     }
-    protected override void SubstructFaceValue(int value)
+    protected override void SubtractFaceValue(int value)
     {
         faceValue -= value;
         if (faceValue < 0)
@@ -44,7 +44,7 @@ public class D6Dice : Dice
         // The int upper bound is exclusive, so this rolls 1 to 6.
         faceValue = Random.Range(1, 7);
     }
-    protected override void SubstructFaceValue(int value)
+    protected override void SubtractFaceValue(int value)
     {
         faceValue -= value;
         if (faceValue < 0)
@@ -58,5 +58,5 @@ public abstract class Dice : MonoBehaviour
 {
     protected int faceValue { get; set; }
     protected abstract void RollDice();
-    protected abstract void SubstructFaceValue(int value);
+    protected abstract void SubtractFaceValue(int value);
 }
